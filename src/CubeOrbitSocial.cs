@@ -109,25 +109,13 @@ public class CubeOrbitSocial : MonoBehaviour {
 			break;
 		}
 
-		// An award happens only when the total lands exactly on a threshold.
+		// An award happens once the total has reached its threshold; ReportAchievement drops repeats.
 		int stars = PlayerData.Instance.AllStars;
-		switch (stars) {
-		case 10:
-			ReportAchievement ("CgkIxouvlK4eEAIQCA");
-			break;
-		case 50:
-			ReportAchievement ("CgkIxouvlK4eEAIQCQ");
-			break;
-		case 100:
-			ReportAchievement ("CgkIxouvlK4eEAIQCg");
-			break;
-		case 300:
-			ReportAchievement ("CgkIxouvlK4eEAIQCw");
-			break;
-		case 900:
-			ReportAchievement ("CgkIxouvlK4eEAIQDA");
-			break;
-		}
+		if (stars >= 10) ReportAchievement ("CgkIxouvlK4eEAIQCA");
+		if (stars >= 50) ReportAchievement ("CgkIxouvlK4eEAIQCQ");
+		if (stars >= 100) ReportAchievement ("CgkIxouvlK4eEAIQCg");
+		if (stars >= 300) ReportAchievement ("CgkIxouvlK4eEAIQCw");
+		if (stars >= 900) ReportAchievement ("CgkIxouvlK4eEAIQDA");
 
 		ReportScore ("CgkIxouvlK4eEAIQBg", stars);
 	}
