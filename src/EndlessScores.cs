@@ -13,7 +13,7 @@ public class EndlessScores : MonoBehaviour
         set
         {
             // The value is shown in plain digits, with no thousands grouping.
-            ScoreText.text = string.Empty + value.ToString();
+            ScoreText.text = value.ToString();
         }
     }
 
@@ -21,7 +21,7 @@ public class EndlessScores : MonoBehaviour
     {
         set
         {
-            HighscoreText.text = string.Empty + value.ToString();
+            HighscoreText.text = value.ToString();
         }
     }
 
